@@ -1,0 +1,98 @@
+// Stand-in for Ninject, Ninject.Web.Common and the MVC hook-up of Ninject.MVC3, which NuGet does not serve here:
+// only what App_Start/NinjectWebCommon.cs calls. The kernel builds a type through its longest public constructor,
+// taking each argument from the bindings; MVC gets its controllers from it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Ninject
+{
+    public interface IKernel : IDisposable
+    {
+        BindingToSyntax<T> Bind<T>();
+        object Get(Type type);
+    }
+
+    public class BindingToSyntax<T>
+    {
+        readonly IKernel kernel;
+        readonly Dictionary<Type, Func<object>> bindings;
+
+        public BindingToSyntax(IKernel kernel, Dictionary<Type, Func<object>> bindings)
+        {
+            this.kernel = kernel;
+            this.bindings = bindings;
+        }
+
+        public void To<TImplementation>() where TImplementation : T
+        {
+            bindings[typeof(T)] = () => kernel.Get(typeof(TImplementation));
+        }
+
+        public void ToMethod(Func<IKernel, T> method)
+        {
+            bindings[typeof(T)] = () => method(kernel);
+        }
+    }
+
+    public class StandardKernel : IKernel
+    {
+        readonly Dictionary<Type, Func<object>> bindings = new Dictionary<Type, Func<object>>();
+
+        public BindingToSyntax<T> Bind<T>()
+        {
+            return new BindingToSyntax<T>(this, bindings);
+        }
+
+        public object Get(Type type)
+        {
+            Func<object> binding;
+            if (bindings.TryGetValue(type, out binding))
+                return binding();
+            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
+            if (type.IsAbstract || constructor == null)
+                return null;
+            return constructor.Invoke(constructor.GetParameters().Select(p => Get(p.ParameterType)).ToArray());
+        }
+
+        public void Dispose()
+        {
+            bindings.Clear();
+        }
+    }
+}
+
+namespace Ninject.Web.Common
+{
+    public class Bootstrapper
+    {
+        static IKernel kernel;
+
+        public IKernel Kernel { get { return kernel; } }
+
+        public void Initialize(Func<IKernel> createKernelCallback)
+        {
+            kernel = createKernelCallback();
+            DependencyResolver.SetResolver(type => kernel.Get(type), type => Enumerable.Empty<object>());
+        }
+
+        public void ShutDown()
+        {
+            kernel.Dispose();
+        }
+    }
+
+    // The request scope and the start-up modules of Ninject.Web.Common: nothing here needs them to act.
+    public class NinjectHttpModule : IHttpModule
+    {
+        public void Init(HttpApplication context) { }
+
+        public void Dispose() { }
+    }
+
+    public class OnePerRequestHttpModule : NinjectHttpModule { }
+
+    public class HttpApplicationInitializationHttpModule : NinjectHttpModule { }
+}
