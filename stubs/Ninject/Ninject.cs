@@ -17,39 +17,37 @@ namespace Ninject
 
     public class BindingToSyntax<T>
     {
-        readonly IKernel kernel;
-        readonly Dictionary<Type, Func<object>> bindings;
+        readonly StandardKernel kernel;
 
-        public BindingToSyntax(IKernel kernel, Dictionary<Type, Func<object>> bindings)
+        internal BindingToSyntax(StandardKernel kernel)
         {
             this.kernel = kernel;
-            this.bindings = bindings;
         }
 
         public void To<TImplementation>() where TImplementation : T
         {
-            bindings[typeof(T)] = () => kernel.Get(typeof(TImplementation));
+            kernel.Bindings[typeof(T)] = () => kernel.Get(typeof(TImplementation));
         }
 
         public void ToMethod(Func<IKernel, T> method)
         {
-            bindings[typeof(T)] = () => method(kernel);
+            kernel.Bindings[typeof(T)] = () => method(kernel);
         }
     }
 
     public class StandardKernel : IKernel
     {
-        readonly Dictionary<Type, Func<object>> bindings = new Dictionary<Type, Func<object>>();
+        internal readonly Dictionary<Type, Func<object>> Bindings = new Dictionary<Type, Func<object>>();
 
         public BindingToSyntax<T> Bind<T>()
         {
-            return new BindingToSyntax<T>(this, bindings);
+            return new BindingToSyntax<T>(this);
         }
 
         public object Get(Type type)
         {
             Func<object> binding;
-            if (bindings.TryGetValue(type, out binding))
+            if (Bindings.TryGetValue(type, out binding))
                 return binding();
             var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
             if (type.IsAbstract || constructor == null)
@@ -59,7 +57,7 @@ namespace Ninject
 
         public void Dispose()
         {
-            bindings.Clear();
+            Bindings.Clear();
         }
     }
 }

@@ -91,93 +91,50 @@ namespace BidItToWinIt01.Models
 	[Table(Name="dbo.prodinfo")]
 	public partial class prodinfo
 	{
-		[Column(IsPrimaryKey=true, IsDbGenerated=true)]
-		public int Id { get; set; }
-		
-		[Column]
-		public string prodname { get; set; }
-		
-		[Column]
-		public int prodprice { get; set; }
-		
-		[Column]
-		public string imgpath { get; set; }
-		
-		[Column]
-		public string date { get; set; }
-		
-		[Column]
-		public string prod_description { get; set; }
-		
-		[Column]
-		public string end_date { get; set; }
+		[Column(IsPrimaryKey=true, IsDbGenerated=true)] public int Id { get; set; }
+		[Column] public string prodname { get; set; }
+		[Column] public int prodprice { get; set; }
+		[Column] public string imgpath { get; set; }
+		[Column] public string date { get; set; }
+		[Column] public string prod_description { get; set; }
+		[Column] public string end_date { get; set; }
 	}
 	
 	[Table(Name="dbo.user_prod")]
 	public partial class user_prod
 	{
-		[Column(IsPrimaryKey=true, IsDbGenerated=true)]
-		public int Id { get; set; }
-		
-		[Column]
-		public int uid { get; set; }
-		
-		[Column]
-		public int pid { get; set; }
+		[Column(IsPrimaryKey=true, IsDbGenerated=true)] public int Id { get; set; }
+		[Column] public int uid { get; set; }
+		[Column] public int pid { get; set; }
 	}
 	
 	[Table(Name="dbo.userinfo")]
 	public partial class userinfo
 	{
-		[Column(IsPrimaryKey=true, IsDbGenerated=true)]
-		public int Id { get; set; }
-		
-		[Column]
-		public string username { get; set; }
-		
-		[Column]
-		public string password { get; set; }
+		[Column(IsPrimaryKey=true, IsDbGenerated=true)] public int Id { get; set; }
+		[Column] public string username { get; set; }
+		[Column] public string password { get; set; }
 	}
 	
 	[Table(Name="dbo.admininfo")]
 	public partial class admininfo
 	{
-		[Column(IsPrimaryKey=true, IsDbGenerated=true)]
-		public int Id { get; set; }
-		
-		[Column]
-		public string username { get; set; }
-		
-		[Column]
-		public string password { get; set; }
+		[Column(IsPrimaryKey=true, IsDbGenerated=true)] public int Id { get; set; }
+		[Column] public string username { get; set; }
+		[Column] public string password { get; set; }
 	}
 	
 	[Table(Name="dbo.request")]
 	public partial class request
 	{
-		[Column(IsPrimaryKey=true, IsDbGenerated=true)]
-		public int Id { get; set; }
-		
-		[Column]
-		public int uid { get; set; }
-		
-		[Column]
-		public string prodname { get; set; }
-		
-		[Column]
-		public int prodprice { get; set; }
-		
-		[Column]
-		public string imgpath { get; set; }
-		
-		[Column]
-		public string date { get; set; }
-		
-		[Column]
-		public string prod_description { get; set; }
-		
-		[Column]
-		public string end_date { get; set; }
+		[Column(IsPrimaryKey=true, IsDbGenerated=true)] public int Id { get; set; }
+		[Column] public int uid { get; set; }
+		[Column] public string prodname { get; set; }
+		[Column] public int prodprice { get; set; }
+		[Column] public string imgpath { get; set; }
+		[Column] public string date { get; set; }
+		[Column] public string prod_description { get; set; }
+		[Column] public string end_date { get; set; }
 	}
 }
 #pragma warning restore 1591
