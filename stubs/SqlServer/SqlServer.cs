@@ -185,7 +185,7 @@ static class SqlServer
         w.Write((ushort)number.Length);
         for (int c = 0; c < number.Length; c++)
         {
-            number[c] = rows.Any(row => row[c] is long);
+            number[c] = rows.Any(row => row[c] is long || row[c] is int);
             w.Write(new byte[] { 0, 0, 0, 0, 1, 0 });
             w.Write(number[c] ? new byte[] { 0x26, 4 } : new byte[] { 0xE7, 0x40, 0x1F }.Concat(Collation).ToArray());
             w.Write(Name(reader.GetName(c)));

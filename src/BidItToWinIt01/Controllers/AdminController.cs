@@ -65,7 +65,7 @@ namespace BidItToWinIt01.Controllers
             prodinfo pi = db.prodinfos.First(x => x.Id == id);
             pi.prodprice = pi.prodprice + ((pi.prodprice * 25) / 100);
             db.SubmitChanges();
-            return RedirectToAction("member");
+            return RedirectToAction("member", "Home");
         }
         public ActionResult deleteuserbyid(int id)
         {

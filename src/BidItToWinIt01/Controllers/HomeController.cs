@@ -15,7 +15,7 @@ namespace BidItToWinIt01.Controllers
         {
             this.ihome = con;
         }
-        userinfo userlogined = new userinfo();
+        userinfo userlogined { get { return (userinfo)(Session["userlogined"] ?? (Session["userlogined"] = new userinfo())); } }
         //
         // GET: /Home/
         public ActionResult Index()
@@ -29,6 +29,9 @@ namespace BidItToWinIt01.Controllers
              string uname = Request["username"];
              string pass = Request["password"];
              int res = ihome.VerifyLogin(usr, uname, pass);
+             userlogined.Id = usr.Id;
+             userlogined.username = usr.username;
+             userlogined.password = usr.password;
              if (res == 1)
              {
                  return RedirectToAction("member");
@@ -37,9 +40,6 @@ namespace BidItToWinIt01.Controllers
              {
                  return RedirectToAction("adminhome", "Admin");
              }
-             userlogined.Id = usr.Id;
-             userlogined.username = usr.username;
-             userlogined.password = usr.password;
 
              return RedirectToAction("index");
 
@@ -55,7 +55,7 @@ namespace BidItToWinIt01.Controllers
         {
             req.uid = userlogined.Id;
             var postedfile = Request.Files["imgname"];
-            postedfile.SaveAs(Server.MapPath("\\Images\\" + postedfile.FileName));
+            postedfile.SaveAs(Server.MapPath("/Images/" + postedfile.FileName));
             String imgpath = "/Images/" + postedfile.FileName;
             req.imgpath = imgpath;
                 ihome.SaveRequest(req);

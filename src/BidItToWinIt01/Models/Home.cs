@@ -36,6 +36,7 @@ namespace BidItToWinIt01.Models
 
                 if (tempusr.username.Equals(uname))
                 {
+                    usr.Id = tempusr.Id;
                     return 1;
                 }
             }
