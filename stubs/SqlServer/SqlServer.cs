@@ -134,7 +134,7 @@ static class SqlServer
 
     static string Rewrite(string sql)
     {
-        sql = sql.Replace("[dbo].", "").Replace("INT IDENTITY", "INTEGER").Replace("CONVERT(Int,SCOPE_IDENTITY())", "last_insert_rowid()");
+        sql = sql.Replace("[dbo].", "").Replace("INT IDENTITY PRIMARY KEY", "INTEGER PRIMARY KEY AUTOINCREMENT").Replace("CONVERT(Int,SCOPE_IDENTITY())", "last_insert_rowid()");
         return Regex.Replace(sql.Trim(), @"^SELECT TOP \((\d+)\)(.*)$", "SELECT$2 LIMIT $1", RegexOptions.Singleline);
     }
 
