@@ -51,7 +51,7 @@ static class SqlServer
             while (true)
             {
                 var message = new MemoryStream();
-                var packet = new byte[8];
+                byte[] packet;
                 do
                 {
                     if (!Read(net, packet = new byte[8]) || !Read(net, packet = packet.Concat(new byte[(packet[2] << 8 | packet[3]) - 8]).ToArray(), 8))
