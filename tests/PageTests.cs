@@ -1,6 +1,6 @@
 using Xunit;
 
-// The tests talk HTTP to the site that `./run test` serves, as a browser does; each client keeps its own cookies.
+// Tests talk HTTP to the site that `./run test` serves; each client keeps its own cookies.
 public static class Site
 {
     public static HttpClient Client() => new HttpClient { BaseAddress = new Uri("http://127.0.0.1:8080") };

@@ -9,7 +9,6 @@ namespace BidItToWinIt01
     {
         protected void Application_Start()
         {
-            AreaRegistration.RegisterAllAreas();
             WebApiConfig.Register(GlobalConfiguration.Configuration);
             FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
             RouteConfig.RegisterRoutes(RouteTable.Routes);

@@ -1,6 +1,6 @@
 // Stand-in for Ninject, Ninject.Web.Common and the MVC hook-up of Ninject.MVC3, which NuGet does not serve here:
-// only what App_Start/NinjectWebCommon.cs calls. The kernel builds a type through its longest public constructor,
-// taking each argument from the bindings; MVC gets its controllers from it.
+// only what App_Start/NinjectWebCommon.cs calls. The kernel builds a type through its longest constructor, from the
+// bindings; MVC gets its controllers from it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,7 +82,7 @@ namespace Ninject.Web.Common
         }
     }
 
-    // The request scope and the start-up modules of Ninject.Web.Common: nothing here needs them to act.
+    // Ninject.Web.Common's modules: nothing here needs them to act.
     public class NinjectHttpModule : IHttpModule
     {
         public void Init(HttpApplication context) { }

@@ -6,7 +6,6 @@ using System;
 
 namespace WebActivatorEx
 {
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public class PreApplicationStartMethodAttribute : Attribute
     {
         readonly Type type;
