@@ -20,11 +20,13 @@ public class AccountTests
     }
 
     [Fact]
-    public async Task LogInSendsMembersTheAdminAndUnknownNamesToTheirPages()
+    public async Task LogInSendsMembersTheAdminAndUnknownNamesOrWrongPasswordsToTheirPages()
     {
         var name = Site.NewName();
         await Site.Post(Site.Client(), "/SignUp/reg", "username", name, "password", "pw");
         Assert.Equal("/Home/member", await Site.Post(Site.Client(), "/Home/verifylogin", "username", name, "password", "pw"));
+        Assert.Equal("/", await Site.Post(Site.Client(), "/Home/verifylogin", "username", name, "password", "pW"));
+        Assert.Equal("/", await Site.Post(Site.Client(), "/Home/verifylogin", "username", "admin", "password", "Admin"));
         Assert.Equal("/Admin/adminhome", await Site.Post(Site.Client(), "/Home/verifylogin", "username", "admin", "password", "admin"));
         Assert.Equal("/", await Site.Post(Site.Client(), "/Home/verifylogin", "username", Site.NewName(), "password", "pw"));
     }

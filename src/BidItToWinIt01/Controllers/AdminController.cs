@@ -14,6 +14,12 @@ namespace BidItToWinIt01.Controllers
         {
             this.iadmin = con;
         }
+        // Only for the admin, whom verifylogin marks in the session.
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (!true.Equals(Session["admin"]))
+                filterContext.Result = RedirectToAction("index", "Home");
+        }
         //
         // GET: /Admin/
         public ActionResult adminhome()

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -29,6 +30,9 @@ namespace BidItToWinIt01.Controllers
              string uname = Request["username"];
              string pass = Request["password"];
              int res = ihome.VerifyLogin(usr, uname, pass);
+             if (res != 1)
+                 usr = new userinfo();
+             Session["admin"] = res == 2;
              userlogined.Id = usr.Id;
              userlogined.username = usr.username;
              userlogined.password = usr.password;
@@ -55,8 +59,10 @@ namespace BidItToWinIt01.Controllers
         {
             req.uid = userlogined.Id;
             var postedfile = Request.Files["imgname"];
-            postedfile.SaveAs(Server.MapPath("/Images/" + postedfile.FileName));
-            String imgpath = "/Images/" + postedfile.FileName;
+            if (postedfile == null || postedfile.ContentLength == 0)
+                return RedirectToAction("postadd", "PostAdd");
+            postedfile.SaveAs(Server.MapPath("/Images/" + Path.GetFileName(postedfile.FileName)));
+            String imgpath = "/Images/" + Path.GetFileName(postedfile.FileName);
             req.imgpath = imgpath;
                 ihome.SaveRequest(req);
                 return RedirectToAction("member");

@@ -19,7 +19,7 @@ namespace BidItToWinIt01.Controllers
         {
 
             var ItemName = Request["ItemName"];
-            return Json(db.prodinfos.First(x => x.prodname == ItemName), JsonRequestBehavior.AllowGet);
+            return Json(db.prodinfos.FirstOrDefault(x => x.prodname == ItemName), JsonRequestBehavior.AllowGet);
         }
     }
 }

@@ -36,6 +36,8 @@ namespace BidItToWinIt01.Models
 
                 if (tempusr.username.Equals(uname))
                 {
+                    if (SignUp.Hash(pwd, Convert.FromBase64String(tempusr.password).Take(16).ToArray()) != tempusr.password)
+                        return 0;
                     usr.Id = tempusr.Id;
                     return 1;
                 }
@@ -45,7 +47,7 @@ namespace BidItToWinIt01.Models
 
                 if (tempadmin.username.Equals(uname))
                 {
-                    return 2;
+                    return tempadmin.password == pwd ? 2 : 0;
                 }
             }
 

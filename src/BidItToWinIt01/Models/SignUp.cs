@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Web;
 
 namespace BidItToWinIt01.Models
@@ -25,6 +26,7 @@ namespace BidItToWinIt01.Models
                 {
                     return false;
                 }
+                usr.password = Hash(usr.password, Guid.NewGuid().ToByteArray());
                 db.userinfos.InsertOnSubmit(usr);
                         db.SubmitChanges();
                 
@@ -36,6 +38,12 @@ namespace BidItToWinIt01.Models
                 
             }
             return true;
+        }
+
+        // PBKDF2 of the password, stored as the 16-byte salt and the hash in base64.
+        public static string Hash(string password, byte[] salt)
+        {
+            return Convert.ToBase64String(salt.Concat(new Rfc2898DeriveBytes(password ?? "", salt, 10000).GetBytes(20)).ToArray());
         }
     }
 }
