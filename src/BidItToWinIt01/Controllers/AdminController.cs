@@ -60,10 +60,10 @@ namespace BidItToWinIt01.Controllers
             String u = db.userinfos.First(x => x.Id == up.uid).username;
             prodinfo p = db.prodinfos.First(x => x.Id == id);
             String[] d = p.end_date.Split('/');
-            DateTime doo = new DateTime(Convert.ToInt32(d[2]), Convert.ToInt32(d[1]), Convert.ToInt32(d[0]));
-            TimeSpan span = (doo - DateTime.Now);
-            temp dd = new temp { owner = u, min = Convert.ToInt32(span.TotalMinutes) };
-            ViewBag.x = dd;
+            DateTime end = new DateTime(Convert.ToInt32(d[2]), Convert.ToInt32(d[1]), Convert.ToInt32(d[0]));
+            TimeSpan span = (end - DateTime.Now);
+            adinfo info = new adinfo { owner = u, min = Convert.ToInt32(span.TotalMinutes) };
+            ViewBag.info = info;
             return View(p);
         }
         public ActionResult raise(int id)
@@ -78,7 +78,7 @@ namespace BidItToWinIt01.Controllers
             iadmin.DeleteUserById(id);
             return RedirectToAction("edituser");
         }
-        public class temp
+        public class adinfo
         {
             public string owner { get; set; }
             public int min { get; set; }

@@ -74,11 +74,11 @@ namespace BidItToWinIt01.Controllers
                 String u = db.userinfos.First(x => x.Id == up.uid).username;
                 prodinfo p = db.prodinfos.First(x => x.Id == id);
                 String[] d = p.end_date.Split('/');
-                DateTime doo = new DateTime(Convert.ToInt32(d[2]), Convert.ToInt32(d[1]), Convert.ToInt32(d[0]));
-                TimeSpan span = (doo - DateTime.Now);
-                temp dd = new temp { owner = u, min = Convert.ToInt32(span.TotalMinutes) };
+                DateTime end = new DateTime(Convert.ToInt32(d[2]), Convert.ToInt32(d[1]), Convert.ToInt32(d[0]));
+                TimeSpan span = (end - DateTime.Now);
+                adinfo info = new adinfo { owner = u, min = Convert.ToInt32(span.TotalMinutes) };
                 
-                ViewBag.x = dd;
+                ViewBag.info = info;
                 return View(p);
             }
           
@@ -103,7 +103,7 @@ namespace BidItToWinIt01.Controllers
             else
                 return Json(true, JsonRequestBehavior.AllowGet);
         }
-        public class temp
+        public class adinfo
         {
             public string owner { get; set; }
             public int min { get; set; }
